@@ -1,0 +1,24 @@
+using System;
+using System.Linq;
+using SolneDor.UpdateServer.Enums;
+
+namespace SolneDor.UpdateServerAdministration
+{
+    public static class ProductHelper
+    {
+        /// <summary>
+        /// A path counts as a package when it contains the update file name of one of three Oem
+        /// values. Null or blank input gives false.
+        /// </summary>
+        public static bool IsValidUpdateFilePackage(string productName)
+        {
+            if (string.IsNullOrWhiteSpace(productName))
+            {
+                return false;
+            }
+            return productName.Contains(OemExtension.GetUpdateFileName(Oem.SolneDor_Cayuga))
+                || productName.Contains(OemExtension.GetUpdateFileName(Oem.Rallano))
+                || productName.Contains(OemExtension.GetUpdateFileName(Oem.SolneDor));
+        }
+    }
+}
