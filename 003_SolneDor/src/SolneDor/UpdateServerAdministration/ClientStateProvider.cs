@@ -1,4 +1,5 @@
 using SolneDor.UpdateServer;
+using SolneDor.UpdateServer.Enums;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -15,27 +16,27 @@ namespace SolneDor.UpdateServerAdministration
         /// </summary>
         Dictionary<int, Tuple<int, string>> actions = new Dictionary<int, Tuple<int, string>>()
         {
-            { ClientState.IDLE , new Tuple<int, string>(ImagesProvider.GreenBall, Resources.GetString("STR_STATUS_IDLE")) 
+            { (int)ClientState.IDLE , new Tuple<int, string>(ImagesProvider.GreenBall, Resources.GetString("STR_STATUS_IDLE")) 
             }, 
-            { ClientState.DL_UPDATE_FOR_INSTALATION , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_DL_UPDATE")) 
+            { (int)ClientState.DOWNLOAD_UPDATE_PACKAGE , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_DL_UPDATE")) 
             }, 
-            { ClientState.UPDATE_PROGRESS , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_UPDATE_PROGRESS")) 
+            { (int)ClientState.UPDATE_IN_PROGRESS , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_UPDATE_PROGRESS")) 
             }, 
-            { ClientState.PATCH_PROGRESS , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_PATCH_PROGRESS")) 
+            { (int)ClientState.PATCH_IN_PROGRESS , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_PATCH_PROGRESS")) 
             }, 
-            { ClientState.DL_PATCHES , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_DL_PATCH")) 
+            { (int)ClientState.DOWNLOAD_PATCH_PACKAGE , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_DL_PATCH")) 
             }, 
-            { ClientState.DL_COMPLETE , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_DL_COMPLETE")) 
+            { (int)ClientState.DOWNLOAD_FINISHED , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_DL_COMPLETE")) 
             }, 
-            { ClientState.WAITING_FOR_SIGNAL_TO_DOWNLOAD , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_WAITING_FOR_SIGNAL_TO_DOWNLOAD")) 
+            { (int)ClientState.WAITING_FOR_DOWNLOAD , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_WAITING_FOR_SIGNAL_TO_DOWNLOAD")) 
             }, 
-            { ClientState.DL_COMPLETE_WAITING_FOR_SIGNAL , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_DL_COMPLETE_WAITING_FOR_SIGNAL")) 
+            { (int)ClientState.DOWNLOAD_COMPLETE_AND_WAITING , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_DL_COMPLETE_WAITING_FOR_SIGNAL")) 
             }, 
-            { ClientState.DL_MAXIMUM_REACHED , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_DL_MAXIMUM_REACHED_WAITING")) 
+            { (int)ClientState.DOWNLOAD_REJECTED_MAXIMUM_REACHED , new Tuple<int, string>(ImagesProvider.YellowBall, Resources.GetString("STR_STATUS_DL_MAXIMUM_REACHED_WAITING")) 
             }, 
-            {ClientState.ROLLBACK , new Tuple<int, string>(ImagesProvider.RedBall, Resources.GetString("STR_STATUS_ROLLBACK_PATCHES")) 
+            {(int)ClientState.ROLLBACK_WHILE_PATCHING , new Tuple<int, string>(ImagesProvider.RedBall, Resources.GetString("STR_STATUS_ROLLBACK_PATCHES")) 
             }, 
-            { ClientState.ROLLBACK_UPDATE , new Tuple<int, string>(ImagesProvider.RedBall, Resources.GetString("STR_STATUS_ROLLBACK_UPDATE")) 
+            { (int)ClientState.ROLLBACK_WHILE_UPDATING , new Tuple<int, string>(ImagesProvider.RedBall, Resources.GetString("STR_STATUS_ROLLBACK_UPDATE")) 
             },
         };
         #region Resources

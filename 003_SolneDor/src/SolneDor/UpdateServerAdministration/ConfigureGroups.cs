@@ -23,7 +23,7 @@ namespace SolneDor.UpdateServerAdministration
     private static string ResourceName = typeof(AdminGui).Namespace + ".Properties.Resources";
     private static ResourceManager Resources = new ResourceManager(ResourceName, typeof(AdminGui).Assembly);
     private Groups _groups = new Groups();
-    private ISolneDorUpdateServerGUI _updateServerGUIClient;
+    private ISolneDorUpdateServerGui _updateServerGUIClient;
 
     private System.ComponentModel.IContainer components;
     private TreeView GroupTreeView;

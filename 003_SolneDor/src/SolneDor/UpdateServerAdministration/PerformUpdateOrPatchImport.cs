@@ -376,8 +376,9 @@ namespace SolneDor.UpdateServerAdministration
                         fastZip.CreateZip(FileUtils.CombinePath(info.Path, "ISSetupPrerequisites.zip"), FileUtils.CombinePath(info.Path, "ISSetupPrerequisites"), true, "", "");
                     }
 
-                    // Windows Installer is created late-bound through its ProgID.
-                    Installer installer = (Installer)Activator.CreateInstance(Type.GetTypeFromProgID("WindowsInstaller.Installer"));
+                    // Windows Installer is created late-bound through its ProgID (COM on Windows; on
+                    // Mono the class of the program or beside it whose ProgId fits).
+                    Installer installer = (Installer)Microsoft.VisualBasic.Interaction.CreateObject("WindowsInstaller.Installer");
                     // Any failure while reading the MSI is ignored. Version then stays unset, and
                     // the hashes are still computed and Available is still set.
                     try
@@ -386,7 +387,7 @@ namespace SolneDor.UpdateServerAdministration
                         // without a separator, so this finds the MSI only when Path ends with one.
                         Database database = installer.OpenDatabase(info.Path + _msiFileName, 0);
                         string querry = string.Format("SELECT `Value` FROM `Property` WHERE `Property` = 'ProductVersion'");
-                        View view = database.OpenView(querry);
+                        WindowsInstaller.View view = database.OpenView(querry);
                         view.Execute(null);
 
                         WindowsInstaller.Record row = view.Fetch();
@@ -453,12 +454,12 @@ namespace SolneDor.UpdateServerAdministration
                         fastZip.CreateZip(FileUtils.CombinePath(info.Path, "ISSetupPrerequisites.zip"), FileUtils.CombinePath(info.Path, "ISSetupPrerequisites"), true, "", "");
                     }
 
-                    Installer installer = (Installer)Activator.CreateInstance(Type.GetTypeFromProgID("WindowsInstaller.Installer"));
+                    Installer installer = (Installer)Microsoft.VisualBasic.Interaction.CreateObject("WindowsInstaller.Installer");
                     try
                     {
                         Database database = installer.OpenDatabase(info.Path + _msiFileName, 0);
                         string querry = string.Format("SELECT `Value` FROM `Property` WHERE `Property` = 'ProductVersion'");
-                        View view = database.OpenView(querry);
+                        WindowsInstaller.View view = database.OpenView(querry);
                         view.Execute(null);
 
                         WindowsInstaller.Record row = view.Fetch();

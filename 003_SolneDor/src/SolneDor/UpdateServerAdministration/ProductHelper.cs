@@ -16,9 +16,9 @@ namespace SolneDor.UpdateServerAdministration
             {
                 return false;
             }
-            return productName.Contains(OemExtension.GetUpdateFileName(Oem.SolneDor_Cayuga))
-                || productName.Contains(OemExtension.GetUpdateFileName(Oem.Rallano))
-                || productName.Contains(OemExtension.GetUpdateFileName(Oem.SolneDor));
+            return productName.Contains(OemExtension.GetUpdateFileName(Oem.CAYUGA))
+                || productName.Contains(OemExtension.GetUpdateFileName(Oem.ZALDALIA))
+                || productName.Contains(OemExtension.GetUpdateFileName(Oem.LANRATRA_VMS));
         }
     }
 }

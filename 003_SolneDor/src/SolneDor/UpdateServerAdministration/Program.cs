@@ -7,13 +7,13 @@ namespace SolneDor.UpdateServerAdministration
     /// Entry point; the main form is taken from FormManager.Instance, so the application lives as
     /// long as that form.
     /// </summary>
-    static class Program
+    public static class Program
     {
         /// <summary>
         /// The main entry point for the application.
         /// </summary>
         [STAThread]
-        static void Main()
+        public static void Main()
         {
             // Both calls must run before any window is created, otherwise
             // SetCompatibleTextRenderingDefault throws.

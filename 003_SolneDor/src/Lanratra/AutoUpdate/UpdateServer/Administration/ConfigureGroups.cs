@@ -1,14 +1,18 @@
 using System;
 using System.Windows.Forms;
 using Lanratra.AutoUpdate.Base.Serializable;
-using Lanratra.AutoUpdate.UpdateServer.Administration.Properties;
+using Properties = SolneDor.UpdateServerAdministration.Properties;
 using Lanratra.AutoUpdate.UpdateServer.Administration.ServiceClient;
 using SolneDor.Base;
 using SolneDor.TextResources;
 using System.Linq;
 using System.Resources;
 using Lanratra.AutoUpdate.Base.ServiceContracts;
-using Lanratra.AutoUpdate.UpdateServer.Administration.Extensions;
+using SolneDor.UpdateServer.Extenstions;
+using SolneDor.UpdateServer;
+using SolneDor.UpdateServerAdministration;
+using GroupInformation = SolneDor.UpdateServer.Group;
+using GroupListInformation = SolneDor.UpdateServer.Groups;
 
 namespace Lanratra.AutoUpdate.UpdateServer.Administration
 {

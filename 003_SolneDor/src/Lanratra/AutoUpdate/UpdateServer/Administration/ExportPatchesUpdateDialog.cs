@@ -1,5 +1,6 @@
 using Lanratra.AutoUpdate.Base.Serializable;
 using SolneDor.Base;
+using SolneDor.UpdateServer;
 using SolneDor.TextResources;
 using System;
 using System.ComponentModel;

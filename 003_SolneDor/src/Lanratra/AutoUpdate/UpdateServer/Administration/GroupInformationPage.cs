@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Resources;
 
-using Lanratra.AutoUpdate.Base;
+using SolneDor.UpdateServer;
+using SolneDor.UpdateServerAdministration;
+using GroupInformation = SolneDor.UpdateServer.Group;
 using Lanratra.AutoUpdate.Base.Serializable;
 using SolneDor.TextResources;
 using SD = System.Diagnostics;

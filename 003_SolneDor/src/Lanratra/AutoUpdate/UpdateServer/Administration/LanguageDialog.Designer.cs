@@ -1,4 +1,3 @@
-using Lanratra.AutoUpdate.Base;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

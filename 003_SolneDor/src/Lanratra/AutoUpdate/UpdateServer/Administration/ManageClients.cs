@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Lanratra.AutoUpdate.Base;
+using SolneDor.UpdateServer;
+using SolneDor.UpdateServerAdministration;
+using GroupListInformation = SolneDor.UpdateServer.Groups;
 using Lanratra.AutoUpdate.Base.Serializable;
 using System.Resources;
 using Lanratra.AutoUpdate.UpdateServer.Administration.ServiceClient;
