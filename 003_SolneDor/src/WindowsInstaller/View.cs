@@ -10,7 +10,7 @@ namespace WindowsInstaller
     /// Dispatch-only COM import; calls go through IDispatch by DispId, so the ids must match the
     /// installer's automation View object, not the method order.
     /// </summary>
-    [Guid("000C109C-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeIdentifier]
+    [Guid("000C109C-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
     public interface View
     {

@@ -101,10 +101,13 @@ namespace SolneDor.UpdateServerAdministration
         {
             if (MessageBox.Show(this, "Remove all clients from the server's list?", Resource1.Common_Caption_Question,
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-            {
-                _server.ClearClientList();
-                RefreshTree();
-            }
+                ClearClientList();
+        }
+
+        internal void ClearClientList()
+        {
+            _server.ClearClientList();
+            RefreshTree();
         }
         #endregion
 
