@@ -100,6 +100,16 @@ namespace SolneDor.Tests
             DateTime time = DateTime.Today.AddHours(2);
             server.AddOrUpdateGroup(new Group { GroupName = "J3", UpdateAndPatchDelayMinutes = 5, UpdateTime = time, PatchTime = time, DownloadTime = time });
 
+            // A group made by the "New" button has only its name.
+            server.AddOrUpdateGroup(new Group { GroupName = "J3 new" });
+            using (var form = new ConfigureGroups(TestServer.Configuration, false, "J3 new"))
+            {
+                form.Show();
+                var page = TestServer.Field<GroupInformationPage>(form, "_page");
+                Assert.Equal(1, page.numericUpDownDelay.Value);
+                Assert.NotNull(page.Parent);
+            }
+
             using (var form = new ConfigureGroups(TestServer.Configuration, false, "J3"))
             {
                 form.Show();

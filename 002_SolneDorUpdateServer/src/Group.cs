@@ -12,7 +12,10 @@ namespace SolneDor.UpdateServer
         public string GroupName;
         public List<ClientInformation> ClientInformations = new List<ClientInformation>();
         public bool Restart;
-        public int UpdateAndPatchDelayMinutes;
+        /// <summary>
+        /// At least one minute (the group page allows 1 to 1440).
+        /// </summary>
+        public int UpdateAndPatchDelayMinutes = 1;
         public bool NoDownload;
         public bool NoUpdateOrPatch;
         public DateTime UpdateTime;

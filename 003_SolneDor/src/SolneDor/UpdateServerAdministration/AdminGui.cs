@@ -332,7 +332,7 @@ namespace SolneDor.UpdateServerAdministration
             Controls.Add(menu);
             MainMenuStrip = menu;
             BackColor = Color.FromArgb(60, 64, 69);
-            ClientSize = new Size(640, 480);
+            ClientSize = new Size(860, 620);
             Text = "SolneDor Update Server Administration";
         }
     }
