@@ -24,6 +24,7 @@ namespace SolneDor.Tests
                     Assert.Equal("de", AdminGUISetting.Conf.Culture.Name);
                     Assert.Equal("Bereit", new ClientStateProvider().Get(new ClientInformation(), out _));
                     Assert.Equal("Abbrechen", Resource1.ButtonCancel);
+                    Assert.Equal("&Datei", gui.MainMenuStrip.Items[0].Text);
                 }
                 finally
                 {

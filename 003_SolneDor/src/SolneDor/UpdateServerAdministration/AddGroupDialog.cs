@@ -12,7 +12,7 @@ namespace SolneDor.UpdateServerAdministration
 
         public AddGroupDialog() : base(string.Empty)
         {
-            Text = "New group";
+            Text = Properties.Resources.ResourceManager.GetString("STR_NEW_GROUP");
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Resources;
 using System.Threading;
 using System.Windows.Forms;
 using SolneDor.TextResources;
@@ -18,6 +19,9 @@ namespace SolneDor.UpdateServerAdministration
     /// </summary>
     public class AdminGui : Form
     {
+        private static readonly ResourceManager Resources =
+            new ResourceManager(typeof(AdminGui).Namespace + ".Properties.Resources", typeof(AdminGui).Assembly);
+
         private readonly ServerConfiguration _configuration;
         private readonly ISolneDorUpdateServerGui _server;
 
@@ -32,6 +36,7 @@ namespace SolneDor.UpdateServerAdministration
             _configuration = ServerConfiguration.Load();
             _server = new UpdateServerGUIClient(_configuration.Port);
             InitializeComponent();
+            ApplyTexts();
             RefreshTree();
         }
 
@@ -99,7 +104,7 @@ namespace SolneDor.UpdateServerAdministration
 
         private void ClearClientList_Click(object sender, EventArgs e)
         {
-            if (MessageBox.Show(this, "Remove all clients from the server's list?", Resource1.Common_Caption_Question,
+            if (MessageBox.Show(this, Resources.GetString("STR_CLEAR_CLIENT_LIST_QUESTION"), Resource1.Common_Caption_Question,
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 ClearClientList();
         }
@@ -138,7 +143,7 @@ namespace SolneDor.UpdateServerAdministration
 
         private void ImportUpdate_Click(object sender, EventArgs e)
         {
-            using (var dialog = new OpenFileDialog { Multiselect = true, Filter = "Update packages (*.zip)|*.zip" })
+            using (var dialog = new OpenFileDialog { Multiselect = true, Filter = Resources.GetString("STR_IMPORT_FILTER") })
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                     ImportUpdate(dialog.FileNames);
@@ -194,9 +199,9 @@ namespace SolneDor.UpdateServerAdministration
 
         internal string CheckOnline(bool patches)
         {
-            string what = patches ? "patches" : "updates";
-            bool found = patches ? _server.CheckForPatchesOnline() : _server.CheckForUpdatesOnline();
-            return found ? "New " + what + " are available for download." : "No new " + what + " were found.";
+            if (patches)
+                return Resources.GetString(_server.CheckForPatchesOnline() ? "STR_NEW_PATCHES" : "STR_NO_NEW_PATCHES");
+            return Resources.GetString(_server.CheckForUpdatesOnline() ? "STR_NEW_UPDATES" : "STR_NO_NEW_UPDATES");
         }
 
         private void Download_Click(object sender, EventArgs e)
@@ -214,8 +219,9 @@ namespace SolneDor.UpdateServerAdministration
             DownloadProgress patches = _server.GetPatchDownloadProgress();
             DownloadProgress running = updates.Running ? updates : patches.Running ? patches : null;
             StatusLabel.Text = running == null
-                ? "Download finished."
-                : string.Format("Downloading {0}: {1}% ({2})", running == updates ? "updates" : "patches", running.Percent, running.CurrentFile);
+                ? Resources.GetString("STR_DOWNLOAD_FINISHED")
+                : string.Format(Resources.GetString(running == updates ? "STR_DOWNLOADING_UPDATES" : "STR_DOWNLOADING_PATCHES"),
+                    running.Percent, running.CurrentFile);
             return running != null;
         }
 
@@ -230,18 +236,16 @@ namespace SolneDor.UpdateServerAdministration
         internal string Distribute()
         {
             if (!_server.UpdateOrPatchesReadyForDistribution())
-                return "Nothing downloaded waits for distribution.";
-            return _server.StartDistributingPatchesAndUpdate()
-                ? "The distribution to the clients has started."
-                : "The distribution did not start.";
+                return Resources.GetString("STR_NOTHING_TO_DISTRIBUTE");
+            return Resources.GetString(_server.StartDistributingPatchesAndUpdate() ? "STR_DISTRIBUTION_STARTED" : "STR_DISTRIBUTION_NOT_STARTED");
         }
 
         private void Times_Click(object sender, EventArgs e) => ShowInformation(LastTimes());
 
         internal string LastTimes()
         {
-            return "Last successful download: " + _server.GetLastSuccessfulDownloadTime() + Environment.NewLine +
-                   "Last successful connect: " + _server.GetLastSuccessfulConnectTime();
+            return string.Format(Resources.GetString("STR_LAST_DOWNLOAD"), _server.GetLastSuccessfulDownloadTime()) + Environment.NewLine +
+                   string.Format(Resources.GetString("STR_LAST_CONNECT"), _server.GetLastSuccessfulConnectTime());
         }
         #endregion
 
@@ -284,32 +288,50 @@ namespace SolneDor.UpdateServerAdministration
             AdminGUISetting.Conf.Culture = culture;
             AdminGUISetting.Conf.Store();
             ApplyLanguage();
+            ApplyTexts();
             RefreshTree();
+        }
+
+        /// <summary>
+        /// Shows the window's title and menus in the current language; each menu item is named
+        /// after its text.
+        /// </summary>
+        private void ApplyTexts()
+        {
+            Text = Resources.GetString("STR_TITLE");
+            foreach (ToolStripMenuItem menu in MainMenuStrip.Items)
+            {
+                menu.Text = Resources.GetString(menu.Name);
+                foreach (ToolStripMenuItem item in menu.DropDownItems)
+                    item.Text = item.Name == nameof(Resource1.Menu_Change_Language)
+                        ? Resource1.Menu_Change_Language + "..."
+                        : Resources.GetString(item.Name);
+            }
         }
         #endregion
 
         private void InitializeComponent()
         {
             var menu = new MenuStrip();
-            menu.Items.Add(new ToolStripMenuItem("&File", null,
-                new ToolStripMenuItem("&Refresh", null, (s, e) => RefreshTree(), Keys.F5),
-                new ToolStripMenuItem(Resource1.Menu_Change_Language + "...", null, Language_Click),
-                new ToolStripMenuItem("E&xit", null, (s, e) => Close())));
-            menu.Items.Add(new ToolStripMenuItem("&Clients", null,
-                new ToolStripMenuItem("&Manage clients...", null, ManageClients_Click),
-                new ToolStripMenuItem("&Configure groups...", null, ConfigureGroups_Click),
-                new ToolStripMenuItem("C&lear client list", null, ClearClientList_Click)));
-            menu.Items.Add(new ToolStripMenuItem("&Updates", null,
-                new ToolStripMenuItem("&Manage patches...", null, ManagePatches_Click),
-                new ToolStripMenuItem("&Import update...", null, ImportUpdate_Click),
-                new ToolStripMenuItem("Export &patches...", null, ExportPatches_Click),
-                new ToolStripMenuItem("Export &update...", null, ExportUpdate_Click)));
-            menu.Items.Add(new ToolStripMenuItem("&Server", null,
-                new ToolStripMenuItem("Check for &updates online", null, CheckForUpdates_Click),
-                new ToolStripMenuItem("Check for &patches online", null, CheckForPatches_Click),
-                new ToolStripMenuItem("&Download", null, Download_Click),
-                new ToolStripMenuItem("D&istribute", null, Distribute_Click),
-                new ToolStripMenuItem("&Last download and connect", null, Times_Click)));
+            menu.Items.Add(new ToolStripMenuItem(null, null,
+                new ToolStripMenuItem(null, null, (s, e) => RefreshTree(), Keys.F5) { Name = "STR_MENU_REFRESH" },
+                new ToolStripMenuItem(null, null, Language_Click, nameof(Resource1.Menu_Change_Language)),
+                new ToolStripMenuItem(null, null, (s, e) => Close(), "STR_MENU_EXIT")) { Name = "STR_MENU_FILE" });
+            menu.Items.Add(new ToolStripMenuItem(null, null,
+                new ToolStripMenuItem(null, null, ManageClients_Click, "STR_MENU_MANAGE_CLIENTS"),
+                new ToolStripMenuItem(null, null, ConfigureGroups_Click, "STR_MENU_CONFIGURE_GROUPS"),
+                new ToolStripMenuItem(null, null, ClearClientList_Click, "STR_MENU_CLEAR_CLIENT_LIST")) { Name = "STR_MENU_CLIENTS" });
+            menu.Items.Add(new ToolStripMenuItem(null, null,
+                new ToolStripMenuItem(null, null, ManagePatches_Click, "STR_MENU_MANAGE_PATCHES"),
+                new ToolStripMenuItem(null, null, ImportUpdate_Click, "STR_MENU_IMPORT_UPDATE"),
+                new ToolStripMenuItem(null, null, ExportPatches_Click, "STR_MENU_EXPORT_PATCHES"),
+                new ToolStripMenuItem(null, null, ExportUpdate_Click, "STR_MENU_EXPORT_UPDATE")) { Name = "STR_MENU_UPDATES" });
+            menu.Items.Add(new ToolStripMenuItem(null, null,
+                new ToolStripMenuItem(null, null, CheckForUpdates_Click, "STR_MENU_CHECK_UPDATES"),
+                new ToolStripMenuItem(null, null, CheckForPatches_Click, "STR_MENU_CHECK_PATCHES"),
+                new ToolStripMenuItem(null, null, Download_Click, "STR_MENU_DOWNLOAD"),
+                new ToolStripMenuItem(null, null, Distribute_Click, "STR_MENU_DISTRIBUTE"),
+                new ToolStripMenuItem(null, null, Times_Click, "STR_MENU_TIMES")) { Name = "STR_MENU_SERVER" });
 
             var icons = new ImageList { ColorDepth = ColorDepth.Depth32Bit };
             icons.Images.AddRange(ImagesProvider.Images);
@@ -333,7 +355,6 @@ namespace SolneDor.UpdateServerAdministration
             MainMenuStrip = menu;
             BackColor = Color.FromArgb(60, 64, 69);
             ClientSize = new Size(860, 620);
-            Text = "SolneDor Update Server Administration";
         }
     }
 }
