@@ -19,8 +19,7 @@ namespace SolneDor.UpdateServerAdministration
     /// </summary>
     public class AdminGui : Form
     {
-        private static readonly ResourceManager Resources =
-            new ResourceManager(typeof(AdminGui).Namespace + ".Properties.Resources", typeof(AdminGui).Assembly);
+        private static ResourceManager Resources => Properties.Resources.ResourceManager;
 
         private readonly ServerConfiguration _configuration;
         private readonly ISolneDorUpdateServerGui _server;
