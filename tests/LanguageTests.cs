@@ -25,6 +25,8 @@ namespace SolneDor.Tests
                     Assert.Equal("Bereit", new ClientStateProvider().Get(new ClientInformation(), out _));
                     Assert.Equal("Abbrechen", Resource1.ButtonCancel);
                     Assert.Equal("&Datei", gui.MainMenuStrip.Items[0].Text);
+                    using (var rename = new RenameGroupDialog(string.Empty))
+                        Assert.Equal("Gruppe umbenennen", rename.Text);
                 }
                 finally
                 {
