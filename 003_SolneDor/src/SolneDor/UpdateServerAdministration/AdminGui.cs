@@ -293,7 +293,7 @@ namespace SolneDor.UpdateServerAdministration
 
         /// <summary>
         /// Shows the window's title and menus in the current language; each menu item is named
-        /// after its text.
+        /// after the resource key of its text.
         /// </summary>
         private void ApplyTexts()
         {
