@@ -87,9 +87,18 @@ namespace SolneDor.Tests
                 dialog.clbClients.SetItemChecked(dialog.clbClients.Items.IndexOf("10.2.0.1"), true);
                 TestServer.Call(dialog, "DeleteSelectedClients");
                 Assert.DoesNotContain("10.2.0.1", dialog.clbClients.Items.Cast<string>());
+                Assert.DoesNotContain(server.GetAllClients(), client => client.IPAdress == "10.2.0.1");
+
+                // A second delete in the same window sends only its own addresses: 10.2.0.1,
+                // reported again meanwhile, stays. A client without an address is not listed.
+                server.SendInformation(Client("10.2.0.1", ClientState.IDLE));
+                server.AddOrUpdateGroup(new Group { GroupName = "J2", ClientInformations = { Client("", ClientState.IDLE) } });
+                dialog.clbClients.SetItemChecked(dialog.clbClients.Items.IndexOf("10.2.0.2"), true);
+                TestServer.Call(dialog, "DeleteSelectedClients");
+                Assert.DoesNotContain("", dialog.clbClients.Items.Cast<string>());
             }
-            Assert.DoesNotContain(server.GetAllClients(), client => client.IPAdress == "10.2.0.1");
-            Assert.Contains(server.GetAllClients(), client => client.IPAdress == "10.2.0.2");
+            Assert.Contains(server.GetAllClients(), client => client.IPAdress == "10.2.0.1");
+            Assert.DoesNotContain(server.GetAllClients(), client => client.IPAdress == "10.2.0.2");
         }
 
         [Fact]

@@ -49,6 +49,15 @@ namespace SolneDor.Tests
             string downloads = Path.Combine(TestServer.DataFolder, "updates");
             Assert.True(File.Exists(Path.Combine(downloads, "SolneDor_V5.2.1.7_x86.zip")));
             Assert.False(File.Exists(Path.Combine(downloads, "Other_x86.zip")));
+
+            // The usual form of a folder, without a separator at its end, finds the MSI too.
+            string folder = Directory.CreateDirectory(Path.Combine(TestServer.TempFolder(), "x86")).FullName;
+            var info64 = new UpdateInformation { Path = Directory.CreateDirectory(Path.Combine(TestServer.TempFolder(), "x64")).FullName };
+            using (var import = new PerformUpdateOrPatchImport(new UpdateInformation { Path = folder }, info64, Path.GetDirectoryName(folder), new[] { package }))
+            {
+                import.ShowDialog();
+                Assert.Equal("5.2.1.7", import.UpdateInfo.Version);
+            }
         }
 
         [Fact]

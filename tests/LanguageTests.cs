@@ -36,6 +36,8 @@ namespace SolneDor.Tests
             AdminGUISetting.Conf = AdminGUISetting.Load();
             Assert.Equal(-1, AdminGUISetting.Conf.LCID);
             Assert.Null(AdminGUISetting.Conf.Culture);
+            // A new setting (no file yet) has LCID 0: no language either.
+            Assert.Null(AdminGUISetting.CreateDefault().Culture);
             Assert.Equal("Idle", new ClientStateProvider().Get(new ClientInformation(), out _));
         }
 

@@ -61,7 +61,8 @@ namespace SolneDor.UpdateServerImpl
             if (retMsg.Exception != null)
             {
                 _log.Error(nameof(CatchException), retMsg.Exception.Message);
-                _securityViolationsByIPAddress.Add(ip, DateTime.Now);
+                lock (_securityViolationsByIPAddress)
+                    _securityViolationsByIPAddress.Add(ip, DateTime.Now);
 
                 _log.Error(nameof(CatchException), retMsg.Exception.GetBaseException().Message);
 
@@ -99,14 +100,18 @@ namespace SolneDor.UpdateServerImpl
         {
             IPAddress ip = requestHeaders["__IPAddress"] as IPAddress;
 
-            CleanSecurityViolationsByIPAddress();
-
-            if (_securityViolationsByIPAddress.ContainsKey(ip))
+            // Calls of several clients run on several threads: they share the dictionary under its lock.
+            lock (_securityViolationsByIPAddress)
             {
-                responseHeaders = null;
-                responseMsg = null;
-                responseStream = null;
-                return ServerProcessing.Complete;
+                CleanSecurityViolationsByIPAddress();
+
+                if (_securityViolationsByIPAddress.ContainsKey(ip))
+                {
+                    responseHeaders = null;
+                    responseMsg = null;
+                    responseStream = null;
+                    return ServerProcessing.Complete;
+                }
             }
 
             //'push' ourselves into the stack so we can get called again

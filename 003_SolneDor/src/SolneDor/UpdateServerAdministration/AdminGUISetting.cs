@@ -81,9 +81,9 @@ namespace SolneDor.UpdateServerAdministration
         [XmlIgnore]
         public System.Globalization.CultureInfo Culture
         {
-            // A negative LCID means no language is chosen and yields null; false disables user
-            // overrides of the culture data.
-            get => LCID >= 0 ? new System.Globalization.CultureInfo(LCID, false) : null;
+            // A negative LCID, or the 0 of a new setting, means no language is chosen and yields
+            // null; false disables user overrides of the culture data.
+            get => LCID > 0 ? new System.Globalization.CultureInfo(LCID, false) : null;
             set
             {
                 // Assigning null stores -1, which the getter turns back into null.

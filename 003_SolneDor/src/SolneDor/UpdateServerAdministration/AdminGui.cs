@@ -249,30 +249,14 @@ namespace SolneDor.UpdateServerAdministration
         #endregion
 
         #region Language
-        /// <summary>
-        /// The stored language; null when none is chosen (a fresh setting has LCID 0, which names
-        /// no culture).
-        /// </summary>
-        private static CultureInfo StoredCulture()
-        {
-            try
-            {
-                return AdminGUISetting.Conf.Culture;
-            }
-            catch (CultureNotFoundException)
-            {
-                return null;
-            }
-        }
-
         private static void ApplyLanguage()
         {
-            Thread.CurrentThread.CurrentUICulture = StoredCulture() ?? CultureInfo.InstalledUICulture;
+            Thread.CurrentThread.CurrentUICulture = AdminGUISetting.Conf.Culture ?? CultureInfo.InstalledUICulture;
         }
 
         private void Language_Click(object sender, EventArgs e)
         {
-            using (var dialog = new LanguageDialog { Culture = StoredCulture() })
+            using (var dialog = new LanguageDialog { Culture = AdminGUISetting.Conf.Culture })
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                     ChangeLanguage(dialog.Culture);

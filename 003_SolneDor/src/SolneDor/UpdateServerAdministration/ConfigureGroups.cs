@@ -54,9 +54,10 @@ namespace SolneDor.UpdateServerAdministration
         _groups = _updateServerGUIClient.GetAllGroupsWithClients();
         GroupTreeView.UpdateTreeViewAnimation(() => InitializeGroupTreeViewNodes(selectedGroup));
       }
-      catch (Exception)
+      catch (Exception ex)
       {
-        // ignored
+        // The tree stays empty; the failure is shown.
+        MessageBox.Show(this, ex.Message, Resource1.Common_Caption_Error);
       }
 
       // The order of these images fixes their indices: client 0, error 1, folded 2, unfolded 3.
@@ -156,11 +157,11 @@ namespace SolneDor.UpdateServerAdministration
           try
           {
             _updateServerGUIClient.DeleteGroup(groupName);
-            // Removing the selected node can move the selection and raise AfterSelect before
-            // _groups is refreshed on the next line.
-            GroupTreeView.UpdateTreeViewAnimation(() => GroupTreeView.Nodes.Remove(GroupTreeView.SelectedNode));
-
+            // Refreshed first: removing the selected node can move the selection and raise
+            // AfterSelect, whose page is built from _groups.
             _groups = _updateServerGUIClient.GetAllGroupsWithClients();
+
+            GroupTreeView.UpdateTreeViewAnimation(() => GroupTreeView.Nodes.Remove(GroupTreeView.SelectedNode));
 
             // The page is removed only if it still shows the deleted group.
             if (_page != null && _page.ActiveGroupName.Equals(groupName))
@@ -168,9 +169,9 @@ namespace SolneDor.UpdateServerAdministration
               panel1.Controls.Remove(_page);
             }
           }
-          catch
+          catch (Exception ex)
           {
-            // ignored
+            MessageBox.Show(this, ex.Message, Resource1.Common_Caption_Error);
           }
         }
       }
@@ -202,6 +203,8 @@ namespace SolneDor.UpdateServerAdministration
       {
         return;
       }
+      // The page it replaces is removed from the panel below and not used again.
+      _page?.Dispose();
       _page = new GroupInformationPage(selectedGroup, _groups.GroupList, _isOnSsiVersion)
       {
         groupNameLabel = { Text = selectedGroup.GroupName }
@@ -314,9 +317,9 @@ namespace SolneDor.UpdateServerAdministration
           GroupTreeView.SelectedNode = updatedTreeNode;
         });
       }
-      catch (Exception)
+      catch (Exception ex)
       {
-        // ignored
+        MessageBox.Show(this, ex.Message, Resource1.Common_Caption_Error);
       }
     }
 

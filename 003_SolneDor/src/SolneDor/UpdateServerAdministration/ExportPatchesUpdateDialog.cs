@@ -51,7 +51,10 @@ namespace SolneDor.UpdateServerAdministration
 
         private void ExportBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // The dialog closes whether the export succeeded, failed or copied nothing.
+            // The dialog closes whether the export succeeded, failed or copied nothing. A failure,
+            // handed on by DoWork as its result, is shown here on the dialog's own thread.
+            if (e.Result is Exception ex)
+                MessageBox.Show(this, ex.Message, Resource1.Common_Caption_Error);
             this.Close();
         }
 
@@ -181,7 +184,7 @@ namespace SolneDor.UpdateServerAdministration
             {
                 // The first failing file ends the whole export. Files already copied stay in
                 // place.
-                MessageBox.Show(this, ex.Message, Resource1.Common_Caption_Error);
+                e.Result = ex;
             }
         }
 

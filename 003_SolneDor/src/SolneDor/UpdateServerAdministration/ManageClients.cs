@@ -135,7 +135,8 @@ namespace SolneDor.UpdateServerAdministration
         private void DeleteSelectedClients()
         {
             // The checked items are the address strings added in the constructor or in
-            // UpdateClientListBox.
+            // UpdateClientListBox. Only this delete's addresses are sent.
+            this.ClientsToDelete.Clear();
             foreach (string item in this.clbClients.CheckedItems)
             {
                 this.ClientsToDelete.Add(item);
@@ -150,12 +151,13 @@ namespace SolneDor.UpdateServerAdministration
                 // reload the groups
                 this._groups = gui.GetAllGroupsWithClients();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(this, ex.Message, Resource1.Common_Caption_Error);
             }
 
-            // Runs whether or not the server calls succeeded. After a failure, the list is rebuilt
-            // from the previous groups. Clearing the items also drops every check mark.
+            // Runs whether or not the server calls succeeded. After a failure, shown above, the
+            // list is rebuilt from the previous groups. Clearing the items also drops every check mark.
             this.UpdateClientListBox();
         }
 
@@ -171,7 +173,11 @@ namespace SolneDor.UpdateServerAdministration
             {
                 foreach (ClientInformation clientInformation in group.ClientInformations)
                 {
-                    this.clbClients.Items.Add(clientInformation.IPAdress);
+                    // As in the constructor, clients without an address are left out.
+                    if (!string.IsNullOrWhiteSpace(clientInformation.IPAdress))
+                    {
+                        this.clbClients.Items.Add(clientInformation.IPAdress);
+                    }
                 }
             }
 

@@ -1,5 +1,6 @@
 using ICSharpCode.SharpZipLib.Zip;
 using SolneDor.Base;
+using SolneDor.TextResources;
 using SolneDor.UpdateServer;
 using System;
 using System.Collections.Generic;
@@ -103,7 +104,9 @@ namespace SolneDor.UpdateServerAdministration
         private void ImportBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // This runs after DoWork has ended, whether it finished or threw, so UpdateInfo and
-            // UpdateInfo64 hold their final values here.
+            // UpdateInfo64 hold their final values here. An exception of DoWork is shown.
+            if (e.Error != null)
+                MessageBox.Show(this, e.Error.Message, Resource1.Common_Caption_Error);
             Cursor = Cursors.Default;
             Visible = false;
             Close();
@@ -383,9 +386,9 @@ namespace SolneDor.UpdateServerAdministration
                     // the hashes are still computed and Available is still set.
                     try
                     {
-                        // Mode 0 opens the database read-only. The file name is appended to Path
-                        // without a separator, so this finds the MSI only when Path ends with one.
-                        Database database = installer.OpenDatabase(info.Path + _msiFileName, 0);
+                        // Mode 0 opens the database read-only. The MSI lies in Path, which may end
+                        // with a separator or not.
+                        Database database = installer.OpenDatabase(FileUtils.CombinePath(info.Path, _msiFileName), 0);
                         string querry = string.Format("SELECT `Value` FROM `Property` WHERE `Property` = 'ProductVersion'");
                         WindowsInstaller.View view = database.OpenView(querry);
                         view.Execute(null);
@@ -457,7 +460,7 @@ namespace SolneDor.UpdateServerAdministration
                     Installer installer = (Installer)Microsoft.VisualBasic.Interaction.CreateObject("WindowsInstaller.Installer");
                     try
                     {
-                        Database database = installer.OpenDatabase(info.Path + _msiFileName, 0);
+                        Database database = installer.OpenDatabase(FileUtils.CombinePath(info.Path, _msiFileName), 0);
                         string querry = string.Format("SELECT `Value` FROM `Property` WHERE `Property` = 'ProductVersion'");
                         WindowsInstaller.View view = database.OpenView(querry);
                         view.Execute(null);

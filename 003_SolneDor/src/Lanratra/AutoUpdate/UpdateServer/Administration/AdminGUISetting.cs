@@ -75,9 +75,10 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
 		{
 			get
 			{
-				// A negative LCID means no culture was chosen and yields null; false disables user
-				// overrides so the stored culture behaves the same on every machine.
-				return LCID >= 0 ? new CultureInfo(LCID, false) : null;
+				// A negative LCID, or the 0 of a new setting, means no culture was chosen and yields
+				// null; false disables user overrides so the stored culture behaves the same on every
+				// machine.
+				return LCID > 0 ? new CultureInfo(LCID, false) : null;
 			}
 			set
 			{

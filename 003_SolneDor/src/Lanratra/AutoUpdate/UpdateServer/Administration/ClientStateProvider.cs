@@ -116,7 +116,8 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
 		{
 			var appliedPatches = new List<string>();
 			if (clientInformation.InstalledBundles != null
-				&& clientInformation.InstalledBundles.Any())
+				&& clientInformation.InstalledBundles.Any()
+				&& clientInformation.AppliedPatchesForThisVersion != null)
 			{
 				foreach (var patch in clientInformation.AppliedPatchesForThisVersion)
 				{

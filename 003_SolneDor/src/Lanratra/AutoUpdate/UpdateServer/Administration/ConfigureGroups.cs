@@ -198,8 +198,10 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
                         // If the server call throws, the node stays in the tree and the catch only
                         // logs.
                         _updateServerAdministrationContractClient.DeleteGroup(selectedGroupName);
-                        GroupTreeView.UpdateTreeViewAnimation(() => { GroupTreeView.Nodes.Remove(GroupTreeView.SelectedNode); });
+                        // Reloaded first: removing the node can select another one, whose page is
+                        // built from this list.
                         _groupListInformation = _updateServerAdministrationContractClient.GetAllGroupsWithClients();
+                        GroupTreeView.UpdateTreeViewAnimation(() => { GroupTreeView.Nodes.Remove(GroupTreeView.SelectedNode); });
                         
 
                         // The page is removed only when it shows the group just deleted.
@@ -245,7 +247,9 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
                 return;
             }
 
-            //create new GroupInformationPage for the selected group
+            //create new GroupInformationPage for the selected group; the one it replaces is
+            //removed from the panel below and not used again
+            _page?.Dispose();
             _page = new GroupInformationPage(_groupListInformation.GroupList, _isOnSsiVersion);
             _page.groupNameLabel.Text = tempGroup.GroupName;
             //set the contents of the page

@@ -44,7 +44,8 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
             ExportBackgroundWorker.WorkerReportsProgress = true;
             ExportBackgroundWorker.ProgressChanged += ExportBackgroundWorker_ProgressChanged;
             ExportBackgroundWorker.RunWorkerAsync();
-
+            // Set here, on the thread that owns the dialog, not in DoWork.
+            Cursor = Cursors.WaitCursor;
         }
         #endregion //Constructors
 
@@ -57,7 +58,10 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
 
         private void ExportBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // DoWork catches its own exceptions, so this runs after both success and failure.
+            // DoWork catches its own exceptions and hands them on as the result, so this runs after
+            // both success and failure, and shows the failure on the dialog's own thread.
+            if (e.Result is Exception exception)
+                MessageBox.Show(this, exception.Message, Resource1.Common_Caption_Error);
             Close();
         }
 
@@ -65,9 +69,6 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
         {
             try
             {
-                Cursor = Cursors.WaitCursor;
-
-
                 if (!_exportDirectoryInfo.Exists)
                 {
                     // Create also creates any missing parent directories.
@@ -83,7 +84,7 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
                         // one folder, and overwrite is on. Patches are copied first, then updates,
                         // then importer files, so a later file with the same name replaces an
                         // earlier one.
-                        string[] patchFiles = Directory.GetFiles(tempPatchInformation.Path);
+                        string[] patchFiles = _fileSystem.Directory.GetFiles(tempPatchInformation.Path);
                         // copy patches from patcheslist to export folder
                         foreach (string patchFile in patchFiles)
                         {
@@ -104,7 +105,7 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
                     // copy updates from updates list to export folder
                     foreach (UpdateInformation tempUpdateInformation in _updateListInformation.UpdateList)
                     {
-                        string[] updateFiles = Directory.GetFiles(tempUpdateInformation.Path);
+                        string[] updateFiles = _fileSystem.Directory.GetFiles(tempUpdateInformation.Path);
                         foreach (string updateFile in updateFiles)
                         {
                             IFileInfo updateFileInfo = _fileSystem.FileInfo.New(updateFile);
@@ -145,7 +146,7 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
             {
                 // The first exception stops all remaining copies. Files copied so far stay in the
                 // export folder.
-                MessageBox.Show(this, exception.Message, Resource1.Common_Caption_Error);
+                e.Result = exception;
             }
         }
         #endregion //BackgroundWorker Export

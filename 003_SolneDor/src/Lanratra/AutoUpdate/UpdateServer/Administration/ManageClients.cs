@@ -101,6 +101,8 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
         //deletes the checked clients
         private void DeleteSelectedClients()
         {
+            // Only this delete's addresses are sent.
+            this.ClientsToDelete.Clear();
             foreach (var item in this.clbClients.CheckedItems)
             {
                 // The items are IP strings, as added by the constructor and UpdateClientListBox.
@@ -112,14 +114,15 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
             try
             {
                 updateServerClient.DeleteFollowingClients(this.ClientsToDelete);
-                // The group list is replaced only if both calls succeed. Otherwise the list box is
-                // rebuilt from the data held before.
+                // The group list is replaced only if both calls succeed. Otherwise the failure is
+                // shown and the list box is rebuilt from the data held before.
                 this._groupListInformation = updateServerClient.GetAllGroupsWithClients();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                MessageBox.Show(this, ex.Message, Resource1.Common_Caption_Error);
             }
+            updateServerClient.Dispose();
 
             this.UpdateClientListBox();
         }
@@ -136,7 +139,8 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
             {
                 foreach (var client in item.ClientInformations)
                 {                    
-                    this.clbClients.Items.Add(client.IPAdress);
+                    if (!String.IsNullOrWhiteSpace(client.IPAdress))
+                        this.clbClients.Items.Add(client.IPAdress);
                 }
             }            
             this.clbClients.EndUpdate();

@@ -212,13 +212,14 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration.ServiceClient
         public bool StartDistributingPatchesAndUpdate()
         {
             // Distribution can block longer than the default timeout, so the client is rebuilt
-            // with a five-minute timeout. The replacement stays in use for all later calls, and
-            // the previous client is not disposed.
+            // with a five-minute timeout. The replacement stays in use for all later calls; the
+            // previous client is disposed.
             var options = new RestClientOptions(string.Format("https://127.0.0.1:{0}/", _port + 1))
             {
                 Timeout = TimeSpan.FromMinutes(5)
             };
 
+            _client.Dispose();
             _client = new RestClient(options);
             // A fresh token is fetched through the new client before the long request runs.
             GetToken();
