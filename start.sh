@@ -3,7 +3,7 @@
 # listens, the administration program; stops the stand-in when the program ends.
 set -euo pipefail
 root=$(cd "$(dirname "$0")" && pwd)
-program=$root/003_SolneDor/src/SolneDor/UpdateServerAdministration/bin/Debug/net48/SolneDor.UpdateServerAdministration.exe
+program=$root/src/SolneDor/UpdateServerAdministration/bin/Debug/net48/SolneDor.UpdateServerAdministration.exe
 server=$root/stubs/UpdateServer/bin/Debug/net48/UpdateServer.exe
 [ -f "$program" ] && [ -f "$server" ] || dotnet build "$root/SolneDor.slnx"
 export MONO_IOMAP=all

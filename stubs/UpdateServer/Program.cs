@@ -1,6 +1,7 @@
 // Stand-in for the SolneDor update server, which commands the update clients of other machines and
-// is not rebuilt here. It hosts the server's own exception-catching sink (001) in its TCP channel
-// and serves both contracts of 002 from memory; see UpdateServerStandIn.
+// is not rebuilt here. It hosts the server's own exception-catching sink (SolneDor.UpdateServerImpl)
+// in its TCP channel and serves both contracts of SolneDor.UpdateServer from memory; see
+// UpdateServerStandIn.
 using System;
 using System.Collections;
 using System.Runtime.Remoting;
