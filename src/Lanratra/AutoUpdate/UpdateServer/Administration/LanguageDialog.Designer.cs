@@ -1,118 +1,94 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Globalization;
-using System.Windows.Forms;
-using SolneDor.TextResources;
-
 namespace Lanratra.AutoUpdate.UpdateServer.Administration
 {
-    public partial class LanguageDialog : Form
+    partial class LanguageDialog
     {
-
-        #region Private Variables
-
-        private List<RadioButton> _radioButtons;
-
-        #endregion
-                    
-        #region Constructor
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="LanguageDialog"/> class.
+        /// radioButton1 is the default choice. It is not in _radioButtons, so while it is checked
+        /// Culture returns null. The culture buttons are placed below it, 20 pixels apart.
         /// </summary>
-        public LanguageDialog()
-        {
-            this.InitializeComponent();
-            this.MyInitializeComponent();
-        }
-          
-        #endregion
-        
-        #region Properties
+        private System.Windows.Forms.RadioButton radioButton1;
+        private System.Windows.Forms.Button bOK;
+        private System.Windows.Forms.Button bCancel;
+        private System.Windows.Forms.Label LabelPageCaption;
 
         /// <summary>
-        /// Gets or sets the culture.
+        /// Clean up any resources being used.
         /// </summary>
-        /// <value>The culture.</value>
-        public CultureInfo Culture
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
         {
-            get
+            // components stays null unless the designer created container-owned components.
+            if (disposing && (components != null))
             {
-                foreach (RadioButton radioButton in this._radioButtons)
-                {
-                    if (radioButton.Checked)
-                    {
-                        return (CultureInfo)radioButton.Tag;
-                    }
-                }
-                return null;
+                components.Dispose();
             }
-            set
-            {
-                if (value != null)
-                {
-                    foreach (RadioButton radioButton in this._radioButtons)
-                    {
-                        radioButton.Checked = string.Equals(value.TwoLetterISOLanguageName, ((CultureInfo)radioButton.Tag).TwoLetterISOLanguageName, StringComparison.OrdinalIgnoreCase);
-                    }
-                }
-            }
+            base.Dispose(disposing);
         }
+
+        #region Windows Form Designer generated code
 
         /// <summary>
-        /// Removes the caption bar from the window.
+        /// Required method for Designer support.
         /// </summary>
-        protected override CreateParams CreateParams
+        private void InitializeComponent()
         {
-            get
-            {
-                CreateParams createParams = base.CreateParams;
-                createParams.Style &= ~0x00C00000; // WS_CAPTION
-                return createParams;
-            }
-        }
-
-        #endregion
-        
-        #region Private Methods
-                        
-        private void MyInitializeComponent()
-        {            
-            this._radioButtons = new List<RadioButton>();
-
-            this.Text = Resource1.Menu_Change_Language;
-            this.radioButton1.Text = Resource1.Culture_Default;            
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LanguageDialog));
+            this.radioButton1 = new System.Windows.Forms.RadioButton();
+            this.bOK = new System.Windows.Forms.Button();
+            this.bCancel = new System.Windows.Forms.Button();
+            this.LabelPageCaption = new System.Windows.Forms.Label();
+            this.SuspendLayout();
+            // 
+            // radioButton1
+            // 
+            resources.ApplyResources(this.radioButton1, "radioButton1");
             this.radioButton1.Checked = true;
-            this.bOK.Text = Resource1.ButtonOK;
-            this.bCancel.Text = Resource1.ButtonCancel;
-            int num = this.radioButton1.Location.X;
-            int num2 = this.radioButton1.Location.Y + 20;
-            foreach (CultureInfo value in SolneDor.Base.LocalizationHelper.AllCultures)
-            {
-                RadioButton radioButton = new RadioButton();
-                this._radioButtons.Add(radioButton);
-                this.Controls.Add(radioButton);
-                radioButton.AutoSize = true;                
-                radioButton.Text = value.NativeName + " (" + value.EnglishName + ")";
-                radioButton.Enabled = SolneDor.Base.LocalizationHelper.IsValidCulture(value);
-                radioButton.Checked = false;
-                radioButton.Tag = value;
-                radioButton.Location = new System.Drawing.Point(num, num2);
-                num2 += 20;
-            }
-            this.MinimumSize = new Size(this.MinimumSize.Width, num2 + 76);
-        }
-                
-        #endregion
-
-        #region Eventhandler
-        /// <summary>
-        /// Implements the trigger to initialise the page.
-        /// </summary>
-        private void LanguageDialog_Load(Object sender, EventArgs e)
-        {
-            LabelPageCaption.Text = Text;
+            this.radioButton1.Name = "radioButton1";
+            this.radioButton1.TabStop = true;
+            this.radioButton1.UseVisualStyleBackColor = true;
+            // 
+            // bOK
+            // 
+            resources.ApplyResources(this.bOK, "bOK");
+            this.bOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.bOK.Name = "bOK";
+            this.bOK.UseVisualStyleBackColor = false;
+            // 
+            // bCancel
+            // 
+            resources.ApplyResources(this.bCancel, "bCancel");
+            this.bCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.bCancel.Name = "bCancel";
+            this.bCancel.UseVisualStyleBackColor = false;
+            // 
+            // LabelPageCaption
+            // 
+            resources.ApplyResources(this.LabelPageCaption, "LabelPageCaption");
+            this.LabelPageCaption.Name = "LabelPageCaption";
+            // 
+            // LanguageDialog
+            // 
+            this.AcceptButton = this.bOK;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+            this.BackColor = System.Drawing.Color.FromArgb(60, 64, 69);
+            this.CancelButton = this.bCancel;
+            resources.ApplyResources(this, "$this");
+            this.Controls.Add(this.LabelPageCaption);
+            this.Controls.Add(this.bCancel);
+            this.Controls.Add(this.bOK);
+            this.Controls.Add(this.radioButton1);
+            this.ForeColor = System.Drawing.Color.Silver;
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
+            this.MaximizeBox = false;
+            this.Name = "LanguageDialog";
+            this.Load += new System.EventHandler(this.LanguageDialog_Load);
+            this.ResumeLayout(false);
+            this.PerformLayout();
         }
 
         #endregion
