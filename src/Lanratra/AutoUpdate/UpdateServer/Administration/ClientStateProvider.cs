@@ -127,8 +127,8 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
 					if (bundle != null
 						&& clientInformation.InstalledBundles.Any(b => b.Bundle == bundle))
 					{
-						var insalledBundle = clientInformation.InstalledBundles.First(b => b.Bundle == bundle);
-						appliedPatches.Add($"[{insalledBundle.Name}] {patch}");
+						var installedBundle = clientInformation.InstalledBundles.First(b => b.Bundle == bundle);
+						appliedPatches.Add($"[{installedBundle.Name}] {patch}");
 					}
 					else
 					{

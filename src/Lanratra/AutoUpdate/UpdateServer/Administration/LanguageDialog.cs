@@ -86,22 +86,22 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
             this.radioButton1.Checked = true;
             this.bOK.Text = Resource1.ButtonOK;
             this.bCancel.Text = Resource1.ButtonCancel;
-            int num = this.radioButton1.Location.X;
-            int num2 = this.radioButton1.Location.Y + 20;
-            foreach (CultureInfo value in SolneDor.Base.LocalizationHelper.AllCultures)
+            int locX = this.radioButton1.Location.X;
+            int locY = this.radioButton1.Location.Y + 20;
+            foreach (CultureInfo culture in SolneDor.Base.LocalizationHelper.AllCultures)
             {
                 RadioButton radioButton = new RadioButton();
                 this._radioButtons.Add(radioButton);
                 this.Controls.Add(radioButton);
                 radioButton.AutoSize = true;                
-                radioButton.Text = value.NativeName + " (" + value.EnglishName + ")";
-                radioButton.Enabled = SolneDor.Base.LocalizationHelper.IsValidCulture(value);
+                radioButton.Text = culture.NativeName + " (" + culture.EnglishName + ")";
+                radioButton.Enabled = SolneDor.Base.LocalizationHelper.IsValidCulture(culture);
                 radioButton.Checked = false;
-                radioButton.Tag = value;
-                radioButton.Location = new System.Drawing.Point(num, num2);
-                num2 += 20;
+                radioButton.Tag = culture;
+                radioButton.Location = new System.Drawing.Point(locX, locY);
+                locY += 20;
             }
-            this.MinimumSize = new Size(this.MinimumSize.Width, num2 + 76);
+            this.MinimumSize = new Size(this.MinimumSize.Width, locY + 76);
         }
                 
         #endregion
