@@ -158,10 +158,10 @@ namespace SolneDor.UpdateServerAdministration
                         // This scans every zip in the download folder, including ones left from
                         // earlier imports. The name check below limits extraction to files picked
                         // in this run.
-                        string[] dirs = Directory.GetFiles(this._updateDownloadDirectory, "*.zip");
-                        foreach (string d in dirs)
+                        string[] zipFiles = Directory.GetFiles(this._updateDownloadDirectory, "*.zip");
+                        foreach (string zipFile in zipFiles)
                         {
-                            if (ProductHelper.IsValidUpdateFilePackage(d))
+                            if (ProductHelper.IsValidUpdateFilePackage(zipFile))
                             {
                                 // A package whose path contains the current Version is the
                                 // installed one and is skipped. With no Version known, every x86
@@ -173,7 +173,7 @@ namespace SolneDor.UpdateServerAdministration
                                 }
                                 else
                                 {
-                                    if (d.Contains(UpdateInfo.Version))
+                                    if (zipFile.Contains(UpdateInfo.Version))
                                     {
                                         update32bit = true;
                                     }
@@ -182,7 +182,7 @@ namespace SolneDor.UpdateServerAdministration
                                         update32bit = false;
                                     }
                                 }
-                                if (d.Contains("x86") && !update32bit)
+                                if (zipFile.Contains("x86") && !update32bit)
                                 {
                                     bool found = false;
                                     // Only a package picked in this run counts, matched by its
@@ -190,7 +190,7 @@ namespace SolneDor.UpdateServerAdministration
                                     foreach (var filename in _newUpdateFiles)
                                     {
                                         FileInfo fileInfo = new FileInfo(filename);
-                                        if (d.Contains(fileInfo.Name))
+                                        if (zipFile.Contains(fileInfo.Name))
                                         {
                                             found = true;
                                             break;
@@ -204,16 +204,16 @@ namespace SolneDor.UpdateServerAdministration
                                         // Name includes the extension, so the archive is first
                                         // extracted into a temporary folder such as
                                         // <Path>\<archive>.zip below the update folder.
-                                        string newFileNode = new FileInfo(d).Name;
-                                        if (string.IsNullOrWhiteSpace(newFileNode))
+                                        string zipFileName = new FileInfo(zipFile).Name;
+                                        if (string.IsNullOrWhiteSpace(zipFileName))
                                         {
                                             break;
                                         }
                                         else
                                         {
-                                            extractor.ExtractArchive(d, FileUtils.CombinePath(UpdateInfo.Path, newFileNode));
+                                            extractor.ExtractArchive(zipFile, FileUtils.CombinePath(UpdateInfo.Path, zipFileName));
 
-                                            string sourceFolder = FileUtils.CombinePath(UpdateInfo.Path, newFileNode);
+                                            string sourceFolder = FileUtils.CombinePath(UpdateInfo.Path, zipFileName);
                                             string destinationFolder = UpdateInfo.Path;
 
                                             Array.ForEach(Directory.GetFiles(sourceFolder, "*", SearchOption.AllDirectories),
@@ -274,10 +274,10 @@ namespace SolneDor.UpdateServerAdministration
                     if (!UpdateInfo64.Path.Equals(string.Empty))
                     {
 
-                        string[] dirs = Directory.GetFiles(this._updateDownloadDirectory, "*.zip");
-                        foreach (string d in dirs)
+                        string[] zipFiles = Directory.GetFiles(this._updateDownloadDirectory, "*.zip");
+                        foreach (string zipFile in zipFiles)
                         {
-                            if (ProductHelper.IsValidUpdateFilePackage(d))
+                            if (ProductHelper.IsValidUpdateFilePackage(zipFile))
                             {
                                 bool update64bit = true;
                                 if (string.IsNullOrWhiteSpace(UpdateInfo64.Version))
@@ -286,7 +286,7 @@ namespace SolneDor.UpdateServerAdministration
                                 }
                                 else
                                 {
-                                    if (d.Contains(UpdateInfo64.Version))
+                                    if (zipFile.Contains(UpdateInfo64.Version))
                                     {
                                         update64bit = true;
                                     }
@@ -295,13 +295,13 @@ namespace SolneDor.UpdateServerAdministration
                                         update64bit = false;
                                     }
                                 }
-                                if (d.Contains("x64") && !update64bit)
+                                if (zipFile.Contains("x64") && !update64bit)
                                 {
                                     bool found = false;
                                     foreach (var filename in _newUpdateFiles)
                                     {
                                         FileInfo fileInfo = new FileInfo(filename);
-                                        if (d.Contains(fileInfo.Name))
+                                        if (zipFile.Contains(fileInfo.Name))
                                         {
                                             found = true;
                                             break;
@@ -312,16 +312,16 @@ namespace SolneDor.UpdateServerAdministration
                                         ImportBackgroundWorker.ReportProgress(0, "New update files for 64 bit found, importing the files...");
 
                                         IArchiveExtractor extractor = ArchiveExtractorFactory.CreateSharpZipLibExtractor();
-                                        string newFileNode = new FileInfo(d).Name;
-                                        if (string.IsNullOrWhiteSpace(newFileNode))
+                                        string zipFileName = new FileInfo(zipFile).Name;
+                                        if (string.IsNullOrWhiteSpace(zipFileName))
                                         {
                                             break;
                                         }
                                         else
                                         {
-                                            extractor.ExtractArchive(d, FileUtils.CombinePath(UpdateInfo64.Path, newFileNode));
+                                            extractor.ExtractArchive(zipFile, FileUtils.CombinePath(UpdateInfo64.Path, zipFileName));
 
-                                            string sourceFolder = FileUtils.CombinePath(UpdateInfo64.Path, newFileNode);
+                                            string sourceFolder = FileUtils.CombinePath(UpdateInfo64.Path, zipFileName);
                                             string destinationFolder = UpdateInfo64.Path;
 
                                             Array.ForEach(Directory.GetFiles(sourceFolder, "*", SearchOption.AllDirectories),
@@ -389,8 +389,8 @@ namespace SolneDor.UpdateServerAdministration
                         // Mode 0 opens the database read-only. The MSI lies in Path, which may end
                         // with a separator or not.
                         Database database = installer.OpenDatabase(FileUtils.CombinePath(info.Path, _msiFileName), 0);
-                        string querry = string.Format("SELECT `Value` FROM `Property` WHERE `Property` = 'ProductVersion'");
-                        WindowsInstaller.View view = database.OpenView(querry);
+                        string query = "SELECT `Value` FROM `Property` WHERE `Property` = 'ProductVersion'";
+                        WindowsInstaller.View view = database.OpenView(query);
                         view.Execute(null);
 
                         WindowsInstaller.Record row = view.Fetch();
@@ -461,8 +461,8 @@ namespace SolneDor.UpdateServerAdministration
                     try
                     {
                         Database database = installer.OpenDatabase(FileUtils.CombinePath(info.Path, _msiFileName), 0);
-                        string querry = string.Format("SELECT `Value` FROM `Property` WHERE `Property` = 'ProductVersion'");
-                        WindowsInstaller.View view = database.OpenView(querry);
+                        string query = "SELECT `Value` FROM `Property` WHERE `Property` = 'ProductVersion'";
+                        WindowsInstaller.View view = database.OpenView(query);
                         view.Execute(null);
 
                         WindowsInstaller.Record row = view.Fetch();
@@ -518,7 +518,6 @@ namespace SolneDor.UpdateServerAdministration
             {
                 if (!File.Exists(FileUtils.CombinePath(UpdateInfo.Path, "ISSetupPrerequisites.zip")))
                 {
-                    UpdateInfo = null;
                     UpdateInfo = new UpdateInformation();
                     UpdateInfo.Path = "";
                     UpdateInfo.Md5sum = new string[] { };
@@ -529,7 +528,6 @@ namespace SolneDor.UpdateServerAdministration
             {
                 if (!File.Exists(FileUtils.CombinePath(UpdateInfo64.Path, "ISSetupPrerequisites.zip")))
                 {
-                    UpdateInfo64 = null;
                     UpdateInfo64 = new UpdateInformation();
                     UpdateInfo64.Path = "";
                     UpdateInfo64.Md5sum = new string[] { };
