@@ -239,18 +239,18 @@ namespace SolneDor.UpdateServerAdministration
       _page.UpdateGroupHandler += Page_OnUpdateGroupHandler;
     }
 
-    private void SetPageGroupsDateTime(Group tempGroup)
+    private void SetPageGroupsDateTime(Group group)
     {
       try
       {
-        _page.groupUpdateDate.Value = tempGroup.UpdateTime;
-        _page.groupUpdateTime.Value = tempGroup.UpdateTime;
+        _page.groupUpdateDate.Value = group.UpdateTime;
+        _page.groupUpdateTime.Value = group.UpdateTime;
 
-        _page.groupPatchDate.Value = tempGroup.PatchTime;
-        _page.groupPatchTime.Value = tempGroup.PatchTime;
+        _page.groupPatchDate.Value = group.PatchTime;
+        _page.groupPatchTime.Value = group.PatchTime;
 
-        _page.groupDownloadDate.Value = tempGroup.DownloadTime;
-        _page.groupDownloadTime.Value = tempGroup.DownloadTime;
+        _page.groupDownloadDate.Value = group.DownloadTime;
+        _page.groupDownloadTime.Value = group.DownloadTime;
       }
       catch (ArgumentOutOfRangeException)
       {
@@ -267,13 +267,13 @@ namespace SolneDor.UpdateServerAdministration
 
     private void AddClientIPAdresseToPageListBox(string groupName, bool isChecked)
     {
-      foreach (Group allOthers in _groups.GroupList.Where(allOthers => allOthers.GroupName.Equals(groupName)))
+      foreach (Group group in _groups.GroupList.Where(group => group.GroupName.Equals(groupName)))
       {
         if (groupName == "default")
         {
-          allOthers.ClientInformations.Sort((x, y) => string.Compare(x.IPAdress, y.IPAdress, StringComparison.Ordinal));
+          group.ClientInformations.Sort((x, y) => string.Compare(x.IPAdress, y.IPAdress, StringComparison.Ordinal));
         }
-        foreach (ClientInformation clientInformation in allOthers.ClientInformations)
+        foreach (ClientInformation clientInformation in group.ClientInformations)
         {
           if (!string.IsNullOrWhiteSpace(clientInformation.IPAdress))
           {

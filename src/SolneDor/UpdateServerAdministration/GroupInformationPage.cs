@@ -97,27 +97,27 @@ namespace SolneDor.UpdateServerAdministration
                 updatedGroup.GroupName = this.ActiveGroupName;
                 // The date comes from one picker and the time of day from another. Milliseconds
                 // are dropped.
-                DateTime updateGroup = new DateTime(groupUpdateDate.Value.Year, groupUpdateDate.Value.Month,
+                DateTime updateTime = new DateTime(groupUpdateDate.Value.Year, groupUpdateDate.Value.Month,
                     groupUpdateDate.Value.Day, groupUpdateTime.Value.Hour, groupUpdateTime.Value.Minute,
                     groupUpdateTime.Value.Second);
 
-                DateTime patchGroup = new DateTime(groupPatchDate.Value.Year, groupPatchDate.Value.Month,
+                DateTime patchTime = new DateTime(groupPatchDate.Value.Year, groupPatchDate.Value.Month,
                    groupPatchDate.Value.Day, groupPatchTime.Value.Hour, groupPatchTime.Value.Minute,
                    groupPatchTime.Value.Second);
 
-                updatedGroup.PatchTime = patchGroup;
+                updatedGroup.PatchTime = patchTime;
 
                 // Example: patch and update both at 02:00:00 store the update at 02:00:15. Times
                 // that differ by even one second are kept as entered.
-                if (patchGroup.Equals(updateGroup)) //workaround, Service decide which first even if both have same time (first is always patching)
-                    updateGroup = updateGroup.AddSeconds(15); //IMPORTANT to give the patching enough time to install the new updater       
-                updatedGroup.UpdateTime = updateGroup;
+                if (patchTime.Equals(updateTime)) //workaround, Service decide which first even if both have same time (first is always patching)
+                    updateTime = updateTime.AddSeconds(15); //IMPORTANT to give the patching enough time to install the new updater       
+                updatedGroup.UpdateTime = updateTime;
 
-                DateTime downloadGroup = new DateTime(groupDownloadDate.Value.Year, groupDownloadDate.Value.Month,
+                DateTime downloadTime = new DateTime(groupDownloadDate.Value.Year, groupDownloadDate.Value.Month,
                     groupDownloadDate.Value.Day, groupDownloadTime.Value.Hour, groupDownloadTime.Value.Minute,
                     groupDownloadTime.Value.Second);
 
-                updatedGroup.DownloadTime = downloadGroup;
+                updatedGroup.DownloadTime = downloadTime;
 
                 updatedGroup.Restart = restartCheckBox.Checked;
                 // The picker limits this to 1–1440 minutes, so the conversion cannot overflow.

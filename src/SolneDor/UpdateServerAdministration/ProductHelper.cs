@@ -10,15 +10,15 @@ namespace SolneDor.UpdateServerAdministration
         /// A path counts as a package when it contains the update file name of one of three Oem
         /// values. Null or blank input gives false.
         /// </summary>
-        public static bool IsValidUpdateFilePackage(string productName)
+        public static bool IsValidUpdateFilePackage(string fileName)
         {
-            if (string.IsNullOrWhiteSpace(productName))
+            if (string.IsNullOrWhiteSpace(fileName))
             {
                 return false;
             }
-            return productName.Contains(OemExtension.GetUpdateFileName(Oem.CAYUGA))
-                || productName.Contains(OemExtension.GetUpdateFileName(Oem.ZALDALIA))
-                || productName.Contains(OemExtension.GetUpdateFileName(Oem.LANRATRA_VMS));
+            return fileName.Contains(OemExtension.GetUpdateFileName(Oem.CAYUGA))
+                || fileName.Contains(OemExtension.GetUpdateFileName(Oem.ZALDALIA))
+                || fileName.Contains(OemExtension.GetUpdateFileName(Oem.LANRATRA_VMS));
         }
     }
 }

@@ -240,9 +240,9 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
         private void TreeView1_AfterSelect(object sender, TreeViewEventArgs e)
         {
             // Fetch group information of new selection
-            GroupInformation tempGroup = _groupListInformation.GroupList.FirstOrDefault(selectedGroup => selectedGroup.GroupName.Equals(e.Node.Text));
+            GroupInformation group = _groupListInformation.GroupList.FirstOrDefault(selectedGroup => selectedGroup.GroupName.Equals(e.Node.Text));
             // A node with no matching group leaves the previous page in the panel.
-            if (tempGroup == null)
+            if (group == null)
             {
                 return;
             }
@@ -251,13 +251,13 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
             //removed from the panel below and not used again
             _page?.Dispose();
             _page = new GroupInformationPage(_groupListInformation.GroupList, _isOnSsiVersion);
-            _page.groupNameLabel.Text = tempGroup.GroupName;
+            _page.groupNameLabel.Text = group.GroupName;
             //set the contents of the page
             panel1.Controls.Clear();
             _page.Dock = DockStyle.Fill;
 
             //set page date and time values from selected groups
-            SetPageGroupsDateTime(tempGroup);
+            SetPageGroupsDateTime(group);
 
             // Modified is cleared only after the date fields have been filled. Quit asks for
             // confirmation only while it is true.
@@ -279,12 +279,12 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
             AddClientIPAdresseToPageListBox("default", false);
             _page.clientListBox.EndUpdate();
 
-            _page.restartCheckBox.Checked = tempGroup.Restart;
+            _page.restartCheckBox.Checked = group.Restart;
             // NumericUpDown.Value throws ArgumentOutOfRangeException if the delay lies outside the
             // control's Minimum..Maximum.
-            _page.numericUpDownDelay.Value = tempGroup.UpdateAndPatchDelayMinutes;
-            _page.cbNoDistributionToGroup.Checked = tempGroup.NoDownload;
-            _page.cbTriggerPatchAndUpdateManually.Checked = tempGroup.NoUpdateOrPatch;
+            _page.numericUpDownDelay.Value = group.UpdateAndPatchDelayMinutes;
+            _page.cbNoDistributionToGroup.Checked = group.NoDownload;
+            _page.cbTriggerPatchAndUpdateManually.Checked = group.NoUpdateOrPatch;
 
             _page.Visible = true;
 
@@ -299,20 +299,20 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
         /// <summary>
         /// Set inputfields of selected group
         /// </summary>
-        private void SetPageGroupsDateTime(GroupInformation tempGroup)
+        private void SetPageGroupsDateTime(GroupInformation group)
         {
             try
             {
                 // Each DateTime goes to both a date picker and a time picker, and each picker
                 // shows its own part. A value outside a picker's MinDate..MaxDate throws.
-                _page.groupUpdateDate.Value = tempGroup.UpdateTime;
-                _page.groupUpdateTime.Value = tempGroup.UpdateTime;
+                _page.groupUpdateDate.Value = group.UpdateTime;
+                _page.groupUpdateTime.Value = group.UpdateTime;
 
-                _page.groupPatchDate.Value = tempGroup.PatchTime;
-                _page.groupPatchTime.Value = tempGroup.PatchTime;
+                _page.groupPatchDate.Value = group.PatchTime;
+                _page.groupPatchTime.Value = group.PatchTime;
 
-                _page.groupDownloadDate.Value = tempGroup.DownloadTime;
-                _page.groupDownloadTime.Value = tempGroup.DownloadTime;
+                _page.groupDownloadDate.Value = group.DownloadTime;
+                _page.groupDownloadTime.Value = group.DownloadTime;
             }
             catch (ArgumentOutOfRangeException)
             {
@@ -335,21 +335,21 @@ namespace Lanratra.AutoUpdate.UpdateServer.Administration
         private void AddClientIPAdresseToPageListBox(string groupName, bool isChecked)
         {
             // Only the first group with this name is used; the break below ends the loop after it.
-            foreach (GroupInformation allOther in _groupListInformation.GroupList.Where(allOthers => allOthers.GroupName.Equals(groupName)))
+            foreach (GroupInformation group in _groupListInformation.GroupList.Where(group => group.GroupName.Equals(groupName)))
             {
                 //group is default
                 if (groupName == "default")
                 {
-                    allOther.ClientInformations.Sort(
+                    group.ClientInformations.Sort(
                         (x, y) => string.Compare(x.IPAdress, y.IPAdress, StringComparison.Ordinal));
                 }
 
-                foreach (ClientInformation tempClientInformation in allOther.ClientInformations)
+                foreach (ClientInformation clientInformation in group.ClientInformations)
                 {
                     // Clients with a blank or whitespace-only IP address are not listed.
-                    if (!string.IsNullOrWhiteSpace(tempClientInformation.IPAdress))
+                    if (!string.IsNullOrWhiteSpace(clientInformation.IPAdress))
                     {
-                        _page.clientListBox.Items.Add(tempClientInformation.IPAdress, isChecked);
+                        _page.clientListBox.Items.Add(clientInformation.IPAdress, isChecked);
                     }
                 }
                 break;
