@@ -23,11 +23,11 @@ namespace SolneDor.Tests
             var server = TestServer.Server;
             server.SendInformation(Client("10.1.0.1", ClientState.IDLE));
             server.SendInformation(Client("10.1.0.2", ClientState.ROLLBACK_WHILE_UPDATING));
-            server.AddOrUpdateGroup(new Group { GroupName = "J1", ClientInformations = { Client("10.1.0.3", ClientState.UPDATE_IN_PROGRESS) } });
+            server.AddOrUpdateGroup(new Group { GroupName = "Updating", ClientInformations = { Client("10.1.0.3", ClientState.UPDATE_IN_PROGRESS) } });
 
             using (var gui = new AdminGui())
             {
-                TreeNode group = Node(gui.ServerTreeView.Nodes, "J1");
+                TreeNode group = Node(gui.ServerTreeView.Nodes, "Updating");
                 Assert.Equal(ImagesProvider.YellowFolder, group.ImageIndex);
                 Assert.Equal(ImagesProvider.YellowBall, Node(group.Nodes, "10.1.0.3 - Update in progress").ImageIndex);
                 TreeNode defaultGroup = Node(gui.ServerTreeView.Nodes, "default");
@@ -92,7 +92,7 @@ namespace SolneDor.Tests
                 // A second delete in the same window sends only its own addresses: 10.2.0.1,
                 // reported again meanwhile, stays. A client without an address is not listed.
                 server.SendInformation(Client("10.2.0.1", ClientState.IDLE));
-                server.AddOrUpdateGroup(new Group { GroupName = "J2", ClientInformations = { Client("", ClientState.IDLE) } });
+                server.AddOrUpdateGroup(new Group { GroupName = "No address", ClientInformations = { Client("", ClientState.IDLE) } });
                 dialog.clbClients.SetItemChecked(dialog.clbClients.Items.IndexOf("10.2.0.2"), true);
                 TestServer.Call(dialog, "DeleteSelectedClients");
                 Assert.DoesNotContain("", dialog.clbClients.Items.Cast<string>());
@@ -107,11 +107,11 @@ namespace SolneDor.Tests
             var server = TestServer.Server;
             server.SendInformation(Client("10.3.0.1", ClientState.IDLE));
             DateTime time = DateTime.Today.AddHours(2);
-            server.AddOrUpdateGroup(new Group { GroupName = "J3", UpdateAndPatchDelayMinutes = 5, UpdateTime = time, PatchTime = time, DownloadTime = time });
+            server.AddOrUpdateGroup(new Group { GroupName = "Lab", UpdateAndPatchDelayMinutes = 5, UpdateTime = time, PatchTime = time, DownloadTime = time });
 
             // A group made by the "New" button has only its name.
-            server.AddOrUpdateGroup(new Group { GroupName = "J3 new" });
-            using (var form = new ConfigureGroups(TestServer.Configuration, false, "J3 new"))
+            server.AddOrUpdateGroup(new Group { GroupName = "Lab new" });
+            using (var form = new ConfigureGroups(TestServer.Configuration, false, "Lab new"))
             {
                 form.Show();
                 var page = TestServer.Field<GroupInformationPage>(form, "_page");
@@ -119,16 +119,16 @@ namespace SolneDor.Tests
                 Assert.NotNull(page.Parent);
             }
 
-            using (var form = new ConfigureGroups(TestServer.Configuration, false, "J3"))
+            using (var form = new ConfigureGroups(TestServer.Configuration, false, "Lab"))
             {
                 form.Show();
                 var page = TestServer.Field<GroupInformationPage>(form, "_page");
-                Assert.Equal("J3", page.ActiveGroupName);
+                Assert.Equal("Lab", page.ActiveGroupName);
                 page.clientListBox.SetItemChecked(page.clientListBox.Items.IndexOf("10.3.0.1"), true);
                 page.restartCheckBox.Checked = true;
                 TestServer.Call(page, "OKButton_Click", null, EventArgs.Empty);
             }
-            Group saved = server.GetAllGroupsWithClients().GroupList.Single(group => group.GroupName == "J3");
+            Group saved = server.GetAllGroupsWithClients().GroupList.Single(group => group.GroupName == "Lab");
             Assert.True(saved.Restart);
             Assert.Equal(5, saved.UpdateAndPatchDelayMinutes);
             Assert.Equal("10.3.0.1", Assert.Single(saved.ClientInformations).IPAdress);
@@ -142,24 +142,24 @@ namespace SolneDor.Tests
         {
             var remote = new UpdateServerGUIClient(TestServer.Configuration.Port);
             string folder = remote.GetPatchInformation().Path;
-            File.WriteAllText(Path.Combine(folder, "P_J4_a.zip"), "a");
-            File.WriteAllText(Path.Combine(folder, "P_J4_b.zip"), "b");
-            remote.SetUpdateInformation(null, null, new PatchInformation { Md5sum = new[] { "1;P_J4_a.zip", "2;P_J4_b.zip" } });
+            File.WriteAllText(Path.Combine(folder, "P_Delete.zip"), "a");
+            File.WriteAllText(Path.Combine(folder, "P_Keep.zip"), "b");
+            remote.SetUpdateInformation(null, null, new PatchInformation { Md5sum = new[] { "1;P_Delete.zip", "2;P_Keep.zip" } });
 
             using (var dialog = new ManagePatches(remote.GetPatchInformation()))
-                Assert.Equal(new[] { "P_J4_a", "P_J4_b" }, dialog.clbPatches.Items.Cast<string>());
+                Assert.Equal(new[] { "P_Delete", "P_Keep" }, dialog.clbPatches.Items.Cast<string>());
             using (var gui = new AdminGui())
-                gui.DeletePatches(remote.GetPatchInformation(), new List<string> { "P_J4_a" });
+                gui.DeletePatches(remote.GetPatchInformation(), new List<string> { "P_Delete" });
 
-            Assert.False(File.Exists(Path.Combine(folder, "P_J4_a.zip")));
-            Assert.True(File.Exists(Path.Combine(folder, "P_J4_b.zip")));
-            Assert.Equal(new[] { "2;P_J4_b.zip" }, remote.GetPatchInformation().Md5sum);
+            Assert.False(File.Exists(Path.Combine(folder, "P_Delete.zip")));
+            Assert.True(File.Exists(Path.Combine(folder, "P_Keep.zip")));
+            Assert.Equal(new[] { "2;P_Keep.zip" }, remote.GetPatchInformation().Md5sum);
         }
 
         [Fact]
         public void ServerDownloadsAndDistributesWhatIsOnline()
         {
-            File.WriteAllText(Path.Combine(TestServer.DataFolder, "online", "patches", "P_J8.zip"), "patch");
+            File.WriteAllText(Path.Combine(TestServer.DataFolder, "online", "patches", "P_Online.zip"), "patch");
             using (var gui = new AdminGui())
             {
                 Assert.Equal("New patches are available for download.", gui.CheckOnline(true));
@@ -171,7 +171,7 @@ namespace SolneDor.Tests
                     System.Threading.Thread.Sleep(100);
                 Assert.Equal("Download finished.", gui.StatusLabel.Text);
                 Assert.Equal("The distribution to the clients has started.", gui.Distribute());
-                Assert.Contains(TestServer.Server.GetPatchInformation().Md5sum, entry => entry.EndsWith(";P_J8.zip"));
+                Assert.Contains(TestServer.Server.GetPatchInformation().Md5sum, entry => entry.EndsWith(";P_Online.zip"));
                 Assert.DoesNotContain(DateTime.MinValue.ToString(), gui.LastTimes());
 
                 TestServer.Server.SendInformation(Client("10.8.0.1", ClientState.IDLE));

@@ -66,7 +66,7 @@ namespace SolneDor.Tests
             string downloads = Path.Combine(TestServer.DataFolder, "updates");
             foreach (string name in new[] { "SolneDor_V6.0.1_x86.zip", "SolneDor_V6.0.2_x64.zip", "SolneDor_V6.0.0_x86.zip" })
                 File.WriteAllText(Path.Combine(downloads, name), name);
-            File.WriteAllText(Path.Combine(TestServer.DataFolder, "patches", "P_J6.zip"), "patch");
+            File.WriteAllText(Path.Combine(TestServer.DataFolder, "patches", "P_Export.zip"), "patch");
             TestServer.Server.SetUpdateInformation(new UpdateInformation { Version = "6.0.1" }, new UpdateInformation { Version = "6.0.2" }, null);
             string updates = TestServer.TempFolder(), patches = TestServer.TempFolder();
 
@@ -78,7 +78,7 @@ namespace SolneDor.Tests
             Assert.Equal(new[] { "SolneDor_V6.0.1_x86.zip", "SolneDor_V6.0.2_x64.zip" },
                 Directory.GetFiles(Path.Combine(updates, "updates")).Select(Path.GetFileName).OrderBy(name => name));
             Assert.False(Directory.Exists(Path.Combine(updates, "patches")));
-            Assert.True(File.Exists(Path.Combine(patches, "patches", "P_J6.zip")));
+            Assert.True(File.Exists(Path.Combine(patches, "patches", "P_Export.zip")));
             Assert.False(Directory.Exists(Path.Combine(patches, "updates")));
         }
     }

@@ -39,7 +39,7 @@ namespace SolneDor.Tests
             contract.SendInformation(client);
             Assert.False(contract.RestartNecessary(client));
             Assert.NotNull(contract.UpdatesAvailable64(client));
-            TestServer.Server.AddOrUpdateGroup(new Group { GroupName = "J10", Restart = true, ClientInformations = { client } });
+            TestServer.Server.AddOrUpdateGroup(new Group { GroupName = "Restarting", Restart = true, ClientInformations = { client } });
             Assert.True(contract.RestartNecessary(client));
             Assert.Contains(TestServer.Server.GetAllClients(), known => known.IPAdress == "10.10.0.1" && known.CurrentStateOfClient == (int)ClientState.PATCH_IN_PROGRESS);
         }
